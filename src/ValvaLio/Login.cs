@@ -1,4 +1,4 @@
-using static ProtNt;
+using static ValvaLio.ProtNt;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,7 +91,7 @@ namespace ValvaLio
             return true;
         }
 
-        private static ntUsers BuscarUser(string User, string Pass)
+        internal static ntUsers BuscarUser(string User, string Pass)
         {
             if (String.IsNullOrEmpty(User)) 
                 return null;
@@ -332,7 +332,7 @@ namespace ValvaLio
 
             if (File.Exists(fileNameLog))
             {
-                var linhas = File.ReadAllText(fileNameLog).Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                var linhas = File.ReadAllText(fileNameLog).Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (var linha in linhas)
                 {

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using ValvaLio.Controls;
-using static ProtNt;
+using static ValvaLio.ProtNt;
 
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
@@ -328,7 +328,7 @@ namespace ValvaLio.Forms
                     else
                     {
                         frm.Width = Width;
-                        frm.Height = Height + titleHeight;
+                        frm.Height = Height;
                     }
                 }
 

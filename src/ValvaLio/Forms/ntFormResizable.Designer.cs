@@ -1,4 +1,4 @@
-using static ProtNt;
+using static ValvaLio.ProtNt;
 using System;
 using System.Windows.Forms;
 

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace ValvaLio.Controls
+{
+    public class ntLabel : Label
+    {
+    }
+}
