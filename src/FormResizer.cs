@@ -62,11 +62,11 @@ public class FormResizer
                 }
                 else
                 {
-                    f.Font = new System.Drawing.Font(f.Font.FontFamily, f.Font.Size * f_HeightRatio, f.Font.Style, f.Font.Unit, 0);
+                    f.Font = new System.Drawing.Font(f.Font.FontFamily, f.Font.Size * f_HeightRatio, f.Font.Style, f.Font.Unit, f.Font.GdiCharSet);
                 }
             }
         }
-        ObjForm.Font = new System.Drawing.Font(ObjForm.Font.FontFamily, ObjForm.Font.Size * f_HeightRatio, ObjForm.Font.Style, ObjForm.Font.Unit, 0);
+        ObjForm.Font = new System.Drawing.Font(ObjForm.Font.FontFamily, ObjForm.Font.Size * f_HeightRatio, ObjForm.Font.Style, ObjForm.Font.Unit, ObjForm.Font.GdiCharSet);
         // Becomes the base for the next maximize or restore ratio.
         HeightBeginResize = ObjForm.Height;
         WidthBeginResize = ObjForm.Width;
@@ -83,16 +83,16 @@ public class FormResizer
                 }
                 else
                 {
-                    i.Font = new System.Drawing.Font(i.Font.FontFamily, i.Font.Size * f_HeightRatio, i.Font.Style, i.Font.Unit, 0);
+                    i.Font = new System.Drawing.Font(i.Font.FontFamily, i.Font.Size * f_HeightRatio, i.Font.Style, i.Font.Unit, i.Font.GdiCharSet);
                 }
             }
             // Children are set before their parent, so that children still inheriting the parent's
             // font are not scaled twice.
-            objCtl.Font = new System.Drawing.Font(objCtl.Font.FontFamily, objCtl.Font.Size * f_HeightRatio, objCtl.Font.Style, objCtl.Font.Unit, 0);
+            objCtl.Font = new System.Drawing.Font(objCtl.Font.FontFamily, objCtl.Font.Size * f_HeightRatio, objCtl.Font.Style, objCtl.Font.Unit, objCtl.Font.GdiCharSet);
         }
         else
         {
-            objCtl.Font = new System.Drawing.Font(objCtl.Font.FontFamily, objCtl.Font.Size * f_HeightRatio, objCtl.Font.Style, objCtl.Font.Unit, 0);
+            objCtl.Font = new System.Drawing.Font(objCtl.Font.FontFamily, objCtl.Font.Size * f_HeightRatio, objCtl.Font.Style, objCtl.Font.Unit, objCtl.Font.GdiCharSet);
         }
     }
 }

@@ -37,9 +37,11 @@ namespace ValvaLio.Tests
             Assert.Equal("", Login.Operador);
             Assert.Equal(0, Login.Poder);
 
+            // Só a conta do técnico que o appSettings Login.Tecnico nomeia entra com a senha do dia
             var outra = ((int.Parse(ProtNt.ntUsers.senhaDia()) + 1) % 1000000).ToString("D6");
-            Assert.False(login.Logar("TELREBEX", outra));
-            Assert.True(login.Logar("TELREBEX", ProtNt.ntUsers.senhaDia()));
+            Assert.False(login.Logar("TELREBEX", ProtNt.ntUsers.senhaDia()));
+            Assert.False(login.Logar("TECNICO", outra));
+            Assert.True(login.Logar("TECNICO", ProtNt.ntUsers.senhaDia()));
             Assert.Equal(9, Login.Poder);
         }
 

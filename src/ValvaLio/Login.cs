@@ -1,6 +1,8 @@
 using static ValvaLio.ProtNt;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -22,6 +24,11 @@ namespace ValvaLio
         static List<Nta> NiveisAcesso { get; set; } = null;
 
         private static string logFileName = "";
+        private static DateTime horaUltimoLog;
+        private static readonly Stopwatch tempoDesdeUltimoLog = new Stopwatch();
+
+        // A conta do técnico (senha do mês ou do dia) só existe com o appSettings "Login.Tecnico"
+        private static readonly String tecnico = ConfigurationManager.AppSettings["Login.Tecnico"];
 
         private static String operador;
         public static String Operador
@@ -60,7 +67,7 @@ namespace ValvaLio
         {
             if (!String.IsNullOrEmpty(Login.Operador))
             {                
-                if (Login.Operador == "TELREBEX")
+                if (Login.Operador == tecnico)
                 {
                     Senha = ProtNt.ntUsers.senhaMes();
                 }
@@ -96,7 +103,7 @@ namespace ValvaLio
             if (String.IsNullOrEmpty(User)) 
                 return null;
 
-            if (User == "TELREBEX")
+            if (User == tecnico)
             {
                 if (Pass == ntUsers.senhaMes() || Pass == ntUsers.senhaDia())
                     return new ProtNt.ntUsers() { Usuario = User, Poder = 9, Senha = Pass };
@@ -228,7 +235,8 @@ namespace ValvaLio
                     }
                 }
 
-                if (String.IsNullOrWhiteSpace(logFileName))
+                // Passar a meia-noite ou o mês com o sistema aberto não é mudar a data
+                if (String.IsNullOrWhiteSpace(logFileName) || DateTime.Now.Date == (horaUltimoLog + tempoDesdeUltimoLog.Elapsed).Date)
                     logFileName = fileName;
                 else if (logFileName != fileName)
                 {
@@ -252,6 +260,8 @@ namespace ValvaLio
 
                     logFileName = fileName;
                 }
+                horaUltimoLog = DateTime.Now;
+                tempoDesdeUltimoLog.Restart();
             }
             catch(Exception)
             {

@@ -58,7 +58,7 @@ namespace ValvaLio
             public String Senha = "";
             public Int32 Poder;
 
-            // Senhas do técnico (TELREBEX): a do mês e a do dia
+            // Senhas do técnico (a conta do appSettings Login.Tecnico): a do mês e a do dia
             public static String senhaMes()
             {
                 return SenhaData(DateTime.Today.Year * 100 + DateTime.Today.Month);
