@@ -4,7 +4,7 @@ using ValvaLio;
 
 namespace ValvaLio.Tests
 {
-    // Uma pasta por execução: Login.Log volta a escrever no ficheiro anterior quando o nome muda
+    // Uma pasta nova por execução dos testes, com o NTU.dat e os logs deles
     static class Ambiente
     {
         public static readonly string Pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ValvaLio.Tests." + Guid.NewGuid().ToString("N"))).FullName;
