@@ -167,11 +167,9 @@ namespace ValvaLio
 
         public static bool Permitir(String codigoOperacao)
         {
-            var u_logado = new ntUsers() { Usuario = Operador, Poder = Poder };
-
             Nta nta;
 
-            if (Permite(codigoOperacao, u_logado.Poder, out nta))
+            if (Permite(codigoOperacao, Poder, out nta))
             {
                 Log(nta.Descricao, codigoOperacao);
                 return true;
@@ -213,10 +211,6 @@ namespace ValvaLio
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                 }
-                var DataHora = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
-                var CPU = Environment.MachineName;
-                var HD = ProtNt.dadosProtecao.NumeroHD;
-                var USER = Operador;
                 var ACTION = Texto.Replace("\r\n", "<\\CHR(13)>").Replace("\n", "<\\CHR(13)>").Replace("\r", "");
                 var linha = "<DH>" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + "<\\DH>" +
                             "<CPU>" + Environment.MachineName + "<\\CPU>" +
@@ -329,9 +323,6 @@ namespace ValvaLio
                 catch
                 {
                     // Alguma das linhas tem caracter indevido que impede a conversão
-                }
-                finally
-                {
                 }
             }
         }
