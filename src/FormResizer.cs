@@ -26,8 +26,8 @@ public class FormResizer
     }
     public void On_ResizeEnd(System.Object sender, System.EventArgs e)
     {
-        f_HeightRatio = (float)ObjForm.Height / (float)HeightBeginResize;
-        f_WidthRatio = (float)ObjForm.Width / (float)WidthBeginResize;
+        f_HeightRatio = (float)ObjForm.Height / HeightBeginResize;
+        f_WidthRatio = (float)ObjForm.Width / WidthBeginResize;
         // Put the form back to its starting size, because Scale multiplies the current size.
         // Without this the new size is scaled again; for example, a height going from 400 to 600
         // gives a ratio of 1.5, the form goes back to 400, and Scale brings it to 600.
