@@ -54,7 +54,7 @@ namespace ValvaLio.Forms
             set;
         }
 
-        private bool protectInifiniteKeypressReaction = false;
+        private bool protectInfiniteKeypressReaction = false;
         Keyboard keyboard = new Keyboard();
 
         public ntFormBase()
@@ -149,15 +149,15 @@ namespace ValvaLio.Forms
 
             if (NumlockSempreAtivo)
             {
-                if (protectInifiniteKeypressReaction)
+                if (protectInfiniteKeypressReaction)
                     return;
 
                 if (!keyboard.NumLock)
                 {
-                    protectInifiniteKeypressReaction = true;
+                    protectInfiniteKeypressReaction = true;
                     keybd_event(VK_NUMLOCK, 0x45, KEYEVENTF_EXTENDEDKEY, 0);
                     keybd_event(VK_NUMLOCK, 0x45, KEYEVENTF_EXTENDEDKEY | KEYEVENTF_KEYUP, 0);
-                    protectInifiniteKeypressReaction = false;
+                    protectInfiniteKeypressReaction = false;
                 }
             }
         }
@@ -294,12 +294,12 @@ namespace ValvaLio.Forms
                 {
                     _frm = value;
                     var cord = new System.Drawing.Point(0, 0);
-                    var cord1 = _frm.PointToScreen(cord);
+                    var cord_frm = _frm.PointToScreen(cord);
                     var cord_pai = new System.Drawing.Point(0, 0);
                     if (_frm.Parent != null)
                         cord_pai = _frm.Parent.PointToScreen(cord);
 
-                    titleHeight = cord1.Y - cord_pai.Y - _frm.Location.Y;
+                    titleHeight = cord_frm.Y - cord_pai.Y - _frm.Location.Y;
                 }
             }
             public int titleHeight { protected get; set; }
